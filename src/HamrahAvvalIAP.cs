@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class HamrahAvvalIAP : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

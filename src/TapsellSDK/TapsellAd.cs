@@ -1,0 +1,10 @@
+using System;
+
+namespace TapsellSDK {
+   [Serializable]
+    public class TapsellAd
+    {
+        public string adId;
+        public string zoneId;
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace TapsellSDK {
+   [Serializable]
+    public class TapsellError
+    {
+        public string message;
+        public string zoneId;
+    }
+}
