@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using UnityEngine.Audio;
 /// <summary>
 /// Scene-persistent audio hub with four separate sources, so music, voice, effects and ball sounds
 /// can be muted and stopped independently.

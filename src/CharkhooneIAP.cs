@@ -88,7 +88,7 @@ public class CharkhooneIAP : MonoBehaviour
             OnPurchaseDone(false, itemID, token, phone);
 
         if (action != null)
-            action(false, itemID, token, phone);
+            action(result.isSuccess(), itemID, token, phone);
     }
 
 

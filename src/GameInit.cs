@@ -1,5 +1,4 @@
 using Backtory.Core;
-using CharkhooneIAP;
 using VelmeRel;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -52,7 +51,7 @@ public class GameInit : MonoBehaviour
 
     private void Alraren_OnSubscribtionRequest() {
         // Only a successful purchase is reported back through RegisteredViaStore.
-        InAppPurchases.Instance.Buy(7, _Subscribed);
+        Alraren.Instance.iap.Buy(7, _Subscribed);
     }
 
     private void _Subscribed(bool successful, string itemId, string desc, string phone) {

@@ -423,7 +423,7 @@ public class GameManager : MonoBehaviour
 		}
 		else
 		{
-			PlayerProfile.Instance.ndGameTimeScore(score);
+			PlayerProfile.Instance.EndGameTimeScore(score);
 		}
 
 		// SlowMotionEnd stops all coroutines here, which cancels the countdown. Scoring in slow

@@ -229,7 +229,7 @@ public class Hoop : MonoBehaviour
 	{
 	}
 
-	private void OnTriggerExit2d(Collider2D collider)
+	private void OnTriggerExit2D(Collider2D collider)
 	{
 		cleanShot = true;
 		hitBackHoop = false;

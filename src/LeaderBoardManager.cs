@@ -76,9 +76,8 @@ public class LeaderBoardManager : MonoBehaviour
             if (leaderboardResponse.Successful)
             {
                 ScoreLeaderBoard.Clear();
-                // Exactly ten rows are read. If the board has fewer than ten players, indexing
-                // UsersProfile runs past its end inside the callback.
-                for (int i = 0; i < 10; i++)
+                // Reads the rows the answer holds, at most the ten asked for.
+                for (int i = 0; i < leaderboardResponse.Body.UsersProfile.Count; i++)
                 {
                     var userProfile = leaderboardResponse.Body.UsersProfile[i];
                     // Ranks are one-based and follow response order.
@@ -96,7 +95,7 @@ public class LeaderBoardManager : MonoBehaviour
             if (leaderboardResponse.Successful)
             {
                 TimeLeaderBoard.Clear();
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < leaderboardResponse.Body.UsersProfile.Count; i++)
                 {
                     var userProfile = leaderboardResponse.Body.UsersProfile[i];
                     TimeLeaderBoard.AddElement(i + 1, userProfile.Scores[0], userProfile.UserBriefProfile.FirstName);

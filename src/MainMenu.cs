@@ -171,9 +171,9 @@ public class MainMenu : MonoBehaviour
 
     public void GetFreeGift()
     {
-        // Unlike EndGameScreen, this path does not call UseGift before showing the reward screen.
         if (PlayerProfile.Instance.hasGift())
         {
+            PlayerProfile.Instance.UseGift();
             RewardScreen.Instance.Show(true);
         }
     }

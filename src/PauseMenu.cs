@@ -77,7 +77,7 @@ public class PauseMenu : MonoBehaviour
     {
 
         // Product index 6 is the remove-ads purchase.
-        InAppPurchases.Instance.Buy(6, RemoveAddsResult);
+        VelmeRel.Alraren.Instance.iap.Buy(6, RemoveAddsResult);
     }
     public void BuyGoldPack(int index)
     {

@@ -408,7 +408,7 @@ public class ShopManager : MonoBehaviour {
     int currentItemIndex;
     public void BuyGoldPack(int index)
     {
-        InAppPurchases.Instance.Buy(index, GoldBuyResult);
+        VelmeRel.Alraren.Instance.iap.Buy(index, GoldBuyResult);
         currentItemIndex = index;
     }
 

@@ -293,7 +293,8 @@ namespace VelmeRel
 
         private void subscribedSuccess(bool isSuccessful, string itemID, string token, string phoneNumber)
         {
-            _RegisteredViaStore(token, phoneNumber);
+            if (isSuccessful)
+                _RegisteredViaStore(token, phoneNumber);
         }
 
         public static void CancelSubscribtion(Action done, Action<string> error)

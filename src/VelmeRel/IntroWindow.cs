@@ -54,8 +54,8 @@ public class IntroWindow : MonoBehaviour
 
         private set
         {
-            ActuallyChangeThePage();
             pageIndex = value;
+            ActuallyChangeThePage();
             windowAnimator.SetTrigger("flip");
         }
     }

@@ -1,0 +1,8 @@
+public enum EComboType
+{
+    None,
+    LongFall,
+    CleanShot,
+    BackHit,
+    BuzzerBeater
+}

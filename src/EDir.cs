@@ -1,0 +1,5 @@
+public enum EDir
+{
+    Left,
+    Right
+}

@@ -1,0 +1,7 @@
+public enum EGameState
+{
+    FirstHoop,
+    Resume,
+    Pause,
+    SlowMotion
+}

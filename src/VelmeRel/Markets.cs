@@ -1,0 +1,7 @@
+namespace VelmeRel
+{
+    public enum Markets
+    {
+        Charkhoone
+    }
+}
