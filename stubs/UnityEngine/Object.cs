@@ -171,7 +171,7 @@ namespace UnityEngine
         {
             if (value == active) return;
             bool was = activeInHierarchy;
-            if (!value && was) Engine.Each(this, c => { c.StopAllCoroutinesOf(); Engine.Send(c, "OnDisable"); });
+            if (!value && was) Engine.Each(this, c => { c.StopAllCoroutinesOf(); if (c is MonoBehaviour m && m.awoken && m.enabled) Engine.Send(c, "OnDisable"); });
             active = value;
             if (value && activeInHierarchy && Engine.Building == null) Engine.Wake(this);
         }
@@ -179,6 +179,11 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return components.OfType<T>().FirstOrDefault();
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return components.OfType<T>().ToArray();
         }
 
         public T AddComponent<T>() where T : Component, new()
