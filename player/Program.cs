@@ -120,20 +120,26 @@ public static class Program
             Console.WriteLine("not active: " + go.name);
             return;
         }
-        foreach (var c in go.GetComponents<Component>())
+        // A toggle flips, then its handler runs: the method is looked for on the object, then on its parents.
+        Toggle toggle = go.GetComponent<Toggle>();
+        if (toggle != null) toggle.isOn = !toggle.isOn;
+        for (Transform t = go.transform; t != null; t = t.parent)
         {
-            MethodInfo method = c.GetType().GetMethods().FirstOrDefault(m => m.Name == left[0] && m.GetParameters().Length == Math.Min(1, left.Length - 1));
-            if (method == null) continue;
-            object[] args = method.GetParameters().Select(p => Convert.ChangeType(left[1], p.ParameterType)).ToArray();
-            try
+            foreach (var c in t.gameObject.GetComponents<Component>())
             {
-                method.Invoke(c, args);
+                MethodInfo method = c.GetType().GetMethods().FirstOrDefault(m => m.Name == left[0] && m.GetParameters().Length == Math.Min(1, left.Length - 1));
+                if (method == null) continue;
+                object[] args = method.GetParameters().Select(p => Convert.ChangeType(left[1], p.ParameterType)).ToArray();
+                try
+                {
+                    method.Invoke(c, args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.Log("Exception: " + e.InnerException);
+                }
+                return;
             }
-            catch (TargetInvocationException e)
-            {
-                Debug.Log("Exception: " + e.InnerException);
-            }
-            return;
         }
         Console.WriteLine("no method " + left[0] + " on " + go.name);
     }
@@ -191,6 +197,7 @@ public static class Program
             if (c is SpriteRenderer renderer && renderer.sprite != null) info += " sprite=" + renderer.sprite.name;
             if (c is Toggle toggle) info += " on=" + toggle.isOn;
             if (c is InputField field) info += " input=\"" + field.text + "\"";
+            if (c is AudioSource source) info += " volume=" + source.volume;
             if (c is CanvasGroup group && group.alpha < 1) info += " hidden";
         }
         Console.WriteLine(indent + go.name + info);

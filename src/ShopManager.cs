@@ -282,7 +282,7 @@ public class ShopManager : MonoBehaviour {
 
     public void ShowNotEnoughBallsPopUp(int courtNum)
     {
-        BasePopup.OpenPopup(BasePopup.Instance.Close, true, false, "!توپ کافی", "ﺪﯾﺭﺍﺩ ﺯﺎﯿﻧ ﭖﻮﺗ" + courtNum + "ﻪﺑ ﻦﯿﻣﺯ ﻦﯾﺍ ﻥﺩﺮﻛ ﺯﺎﺑ ىﺍﺮﺑ");
+        BasePopup.OpenPopup(BasePopup.Instance.Close, true, false, "!توپ کافی", "ﺪﯾﺭﺍﺩ ﺯﺎﯿﻧ ﭖﻮﺗ" + GameDesign.Instance.CourtDesigns[courtNum].BallCost + "ﻪﺑ ﻦﯿﻣﺯ ﻦﯾﺍ ﻥﺩﺮﻛ ﺯﺎﺑ ىﺍﺮﺑ");
 
     }
 

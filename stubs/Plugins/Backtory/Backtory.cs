@@ -62,7 +62,7 @@ namespace Backtory.Core.Public
 
         public void RegisterInBackground(Action<BacktoryResponse<BacktoryUser>> callback)
         {
-            if (string.IsNullOrEmpty(Username) || string.IsNullOrEmpty(Password))
+            if (string.IsNullOrEmpty(FirstName) || string.IsNullOrEmpty(Username) || string.IsNullOrEmpty(Password))
             {
                 callback(Core.BacktoryServer.Answer<BacktoryUser>(400, "Bad Request"));
             }
@@ -74,6 +74,8 @@ namespace Backtory.Core.Public
             {
                 var user = new BacktoryUser { FirstName = FirstName, Username = Username, Password = Password };
                 Core.BacktoryServer.Users[Username] = user;
+                // The new user is signed in, as its caller takes it to be connected at once.
+                CurrentUser = user;
                 callback(Core.BacktoryServer.Answer(201, "Created", user));
             }
         }
