@@ -39,7 +39,19 @@ public static class Program
         Console.WriteLine("> " + line);
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string[] rest = words.Skip(1).ToArray();
-        switch (words[0])
+        try
+        {
+            Command(words[0], rest);
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is InvalidCastException)
+        {
+            Console.WriteLine("cannot carry out: " + line + " (" + e.Message + ")");
+        }
+    }
+
+    static void Command(string name, string[] rest)
+    {
+        switch (name)
         {
             case "frames":
                 for (int i = int.Parse(rest[0]); i > 0 && !Engine.QuitRequested; i--) Engine.Step();
@@ -68,7 +80,7 @@ public static class Program
                 }
                 break;
             default:
-                Console.WriteLine("unknown command: " + words[0]);
+                Console.WriteLine("unknown command: " + name);
                 break;
         }
     }
