@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static string PendingScene;
         internal static bool Tapped, TapPending;
         internal static HashSet<KeyCode> Keys = new HashSet<KeyCode>(), KeysPending = new HashSet<KeyCode>();
-        public static int FrameCount;
+        internal static int FrameCount;
         public static bool QuitRequested;
 
         public static void RegisterScene(string name, Action build)

@@ -32,7 +32,7 @@ namespace UnityEngine
         internal bool destroyed;
         string _name;
 
-        public virtual string name
+        public string name
         {
             get { return _name; }
             set { _name = value; }
@@ -70,11 +70,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return base.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return name;
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -128,8 +123,6 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         internal bool kept, prefab;
         bool active = true;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -246,12 +239,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return gameObject.transform; }
-        }
-
-        public override string name
-        {
-            get { return gameObject.name; }
-            set { gameObject.name = value; }
         }
 
         public T GetComponent<T>()
