@@ -133,13 +133,16 @@ public static class Program
             return;
         }
         // A toggle flips, then its handler runs: the method is looked for on the object, then on its parents.
+        // Only what a button could call: public instance methods that the game's scripts declare, no
+        // accessors, statics or engine members.
         Toggle toggle = go.GetComponent<Toggle>();
         if (toggle != null) toggle.isOn = !toggle.isOn;
         for (Transform t = go.transform; t != null; t = t.parent)
         {
             foreach (var c in t.gameObject.GetComponents<Component>())
             {
-                MethodInfo method = c.GetType().GetMethods().FirstOrDefault(m => m.Name == left[0] && m.GetParameters().Length == Math.Min(1, left.Length - 1));
+                MethodInfo method = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m => m.Name == left[0]
+                    && !m.IsSpecialName && m.DeclaringType.Assembly == typeof(GameManager).Assembly && m.GetParameters().Length == Math.Min(1, left.Length - 1));
                 if (method == null) continue;
                 object[] args = method.GetParameters().Select(p => Convert.ChangeType(left[1], p.ParameterType)).ToArray();
                 try
