@@ -169,9 +169,10 @@ public class GameManager : MonoBehaviour
 
 	public void ToMainMenu()
 	{
-		// Time stops while the popup asks; Resume is the cancel callback.
+		// Time stops while the popup asks; the pause menu's Resume, which also closes it, is the
+		// cancel callback.
 		Pause();
-		BasePopup.OpenPopup(LoadMainMenu, Resume, true, false, "اخطار", "ﯽﺘﺴﻫ ﻦﺌﻤﻄﻣ ﺎﯾﺁ \nىﻮﺷ ﺝﺭﺎﺧ ىﺯﺎﺑ ﺯﺍ ﯽﻫﺍﻮﺨﯿﻣ");
+		BasePopup.OpenPopup(LoadMainMenu, PauseMenu.GetComponent<PauseMenu>().Resume, true, false, "اخطار", "ﯽﺘﺴﻫ ﻦﺌﻤﻄﻣ ﺎﯾﺁ \nىﻮﺷ ﺝﺭﺎﺧ ىﺯﺎﺑ ﺯﺍ ﯽﻫﺍﻮﺨﯿﻣ");
 	}
 
 	public void LoadMainMenu()
@@ -359,9 +360,9 @@ public class GameManager : MonoBehaviour
 		{
 			CheeringPeoples[i].Cheer();
 		}
-		// Uses the score before this basket is added. For example, score 7 gives 2, so a crowd of
-		// 0 or 1 grows by one.
-		if (score % 5 > CheeringPeoples.Count)
+		// Uses the score before this basket is added: one more person per five points. For example,
+		// score 12 gives 2, so a crowd of 0 or 1 grows by one.
+		if (score / 5 > CheeringPeoples.Count)
 		{
 			AddCheeringPeople();
 		}

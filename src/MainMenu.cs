@@ -77,10 +77,6 @@ public class MainMenu : MonoBehaviour
 
         AudioManager.Instance.PlayBackgroundMusic();
 
-        // Forces score mode on every menu load, overriding the stored type that the two lines
-        // above just applied.
-        ToggleGameMode(true);
-
 
         // Login uses the device ID as username with a shared password; Connected is set only on
         // success.

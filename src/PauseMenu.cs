@@ -20,13 +20,15 @@ public class PauseMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Only logs the ad state; the remove-ads button and text are not updated here.
+    /// The remove-ads button while the profile has ads, the text once they are removed.
     /// </summary>
     void OnEnable()
     {
         // HasAdds false means ads were removed, so this holds true when ads are removed.
         var adShown = !PlayerProfile.Instance.HasAdds();
         Debug.Log("ads removed=" + adShown);
+        removeAdButton.SetActive(!adShown);
+        adsRemovedText.SetActive(adShown);
     }
 
     public void Close()
@@ -90,6 +92,7 @@ public class PauseMenu : MonoBehaviour
         if (result)
         {
             PlayerProfile.Instance.RemoveAdds();
+            OnEnable();
             BasePopup.OpenPopup(BasePopup.Instance.Close, true, false, "موفق", "ﺪﺷ ﻡﺎﺠﻧﺍ ﺖﯿﻘﻓﻮﻣ ﺎﺑ ﺎﻤﺷ ﺪﯾﺮﺧ", null);
         }
         else

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The player's saved state, kept as JSON in PlayerPrefs. Instance reads it on first use, or starts a
-/// new profile from GameDesign. Every change is saved at once.
+/// new profile from GameDesign. Every change is saved at once, and the gold counter shows the gold.
 /// </summary>
 public class PlayerProfile
 {
@@ -73,6 +73,10 @@ public class PlayerProfile
     public static void SaveProfile()
     {
         PlayerPrefs.SetString(ProfileKey, JsonConvert.SerializeObject(Instance));
+        if (AddGoldUI.Intsance)
+        {
+            AddGoldUI.Intsance.UpdateGold(Instance.Gold);
+        }
     }
 
     public void AddGold(int amount)

@@ -408,8 +408,8 @@ public class ShopManager : MonoBehaviour {
     int currentItemIndex;
     public void BuyGoldPack(int index)
     {
-        VelmeRel.Alraren.Instance.iap.Buy(index, GoldBuyResult);
         currentItemIndex = index;
+        VelmeRel.Alraren.Instance.iap.Buy(index, GoldBuyResult);
     }
 
     public void GoldBuyResult(bool result, string itemId, string desc, string phone)

@@ -88,6 +88,31 @@ public class InGameTests
         Do("click MysteryBallsOfferPopup Close");
     }
 
+    [Fact]
+    public void PaidStore_CoinPackCreditsThePackChosen_RemovedAdsSwapTheButtonForTheText()
+    {
+        Load("Shop");
+        int gold = PlayerProfile.Instance.Gold;
+        Paid("click ShopManager BuyGoldPack 3");
+        Assert.Equal(gold + GameDesign.Instance.CoinPacks[3].GoldAmount, PlayerProfile.Instance.Gold);
+        Assert.Equal(PlayerProfile.Instance.Gold.ToString(), AddGoldUI.Intsance.GoldText.text);
+
+        StartRound();
+        Do("click GameManager Pause");
+        Assert.True(At("PauseMenu/RemoveAds").activeSelf);
+        try
+        {
+            Paid("click PauseMenu RemovedAdds");
+            Assert.False(At("PauseMenu/RemoveAds").activeSelf);
+            Assert.True(At("PauseMenu/AdsRemoved").activeSelf);
+        }
+        finally
+        {
+            PlayerProfile.Instance.AdsRemoved = false;
+            InAppHelper.consumePurchase(new Purchase("remove_ads", "", ""));
+        }
+    }
+
     static GameManager StartRound()
     {
         PlayerProfile.Instance.SawTutorial();
@@ -137,6 +162,12 @@ public class InGameTests
         Assert.False(game.CurrBasketBall.FireBallParticleGO.activeSelf);
         Assert.NotEmpty(game.CheeringPeoples);
         Assert.Contains("sound: cheer", output);
+        for (int i = 0; i < 7; i++)
+        {
+            Do("frames 70");
+            Basket(i % 2 == 0 ? "HoopRight" : "HoopLeft");
+        }
+        Assert.Equal(7, game.CheeringPeoples.Count);
     }
 
     [Fact]

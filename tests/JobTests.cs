@@ -5,7 +5,7 @@ using Xunit;
 using static Harness;
 
 /// <summary>
-/// One test a job of JOBS.md, each through the player as its own process with a fresh profile.
+/// One test a job, each through the player as its own process with a fresh profile.
 /// </summary>
 public class JobTests
 {
@@ -79,8 +79,9 @@ public class JobTests
     {
         string folder = NewFolder();
         string output = Run(ToMenu + "click MainMenu ToggleGameMode false; " + FirstRound + RightBasket + "frames 80; " + LeftBasket +
-            "frames 1; show Hud/TimeBar", folder);
+            "frames 1; show Hud/TimeBar; click GameManager LoadMainMenu; frames 2; show MainMenu", folder);
         Assert.Contains("TimeBar fill=0.98", After(output, "show Hud/TimeBar"));
+        Assert.DoesNotContain("ScoreMode", After(output, "show MainMenu"));
         Assert.Equal(3, (int)Profile(folder)["TimeHighScore"]);
         Assert.Equal(0, (int)Profile(folder)["HighScore"]);
     }
@@ -89,12 +90,16 @@ public class JobTests
     public void PauseMenu_SoundToggleRemoveAdsFailureAndExit()
     {
         string folder = NewFolder();
-        string output = Run(ToMenu + FirstRound + "click GameManager Pause; click PauseMenu/Sound ToggleSound; show PauseMenu; " +
+        string output = Run(ToMenu + FirstRound + RightBasket + "click GameManager Pause; click PauseMenu/Sound ToggleSound; show PauseMenu; " +
             "click PauseMenu RemovedAdds; show Canvas/BasePopup; click BasePopup Yes; click PauseMenu Resume; " +
+            "click GameManager ToMainMenu; click BasePopup No; frames 30; show Hud/TimeBar; show PauseMenu/Sound; " +
             "click GameManager ToMainMenu; click BasePopup Yes; frames 2", folder);
         string pause = After(output, "show PauseMenu");
         Assert.Contains("Sound on=False", pause);
         Assert.Contains("SoundOff", pause);
+        Assert.Contains("RemoveAds", pause);
+        Assert.Contains("TimeBar fill=0.90", After(output, "show Hud/TimeBar"));
+        Assert.DoesNotContain("on=", After(output, "show PauseMenu/Sound"));
         Assert.Contains("ﺪﺷ ﻭﺮﺑ ﻭﺭ ﻞﻜﺸﻣ ﺎﺑ ﺎﻤﺷ ﺪﯾﺮﺧ", After(output, "show Canvas/BasePopup"));
         Assert.Contains("scene: MainMenu", After(output, "frames 2"));
         Assert.False((bool)Profile(folder)["SoundOn"]);
@@ -119,10 +124,11 @@ public class JobTests
     public void Shop_BallsCourtsAndCoinPacks()
     {
         string folder = NewFolder();
-        string output = Run(ToMenu + "click MainMenu ToBallShop; frames 2; click ballsView 1 Button; show BallShop/Balls/ballsView 1; " +
+        string output = Run(ToMenu + "click MainMenu ToBallShop; frames 2; click ballsView 1 Button; show BallShop/Balls/ballsView 1; show Canvas/GoldUI; " +
             "click ballsView 3 Button; click BasePopup Yes; show CoinShop; click ShopManager BuyGoldPack 0; show Canvas/BasePopup/Popup/Message; " +
             "click ShopManager ChangeTab 0; click courtsView 1 Button; show Canvas/BasePopup/Popup; click courtsView 2 Button; show Canvas/BasePopup", folder);
         Assert.Contains("Check", After(output, "show BallShop/Balls/ballsView 1"));
+        Assert.Contains("Gold text=\"50\"", After(output, "show Canvas/GoldUI"));
         Assert.Contains("Coins", After(output, "show CoinShop"));
         Assert.Contains("ﺩﻮﺑ ﻖﻓﻮﻣﺎﻧ ﺎﻤﺷ ﺪﯾﺮﺧ", After(output, "show Canvas/BasePopup/Popup/Message"));
         Assert.Contains("ﺪﯾﺭﺍﺪﻧ ﯽﻓﺎﻛ ﻪﻜﺳ ﻦﯿﻣﺯ", After(output, "show Canvas/BasePopup/Popup"));
