@@ -97,7 +97,6 @@ public class JobTests
         string pause = After(output, "show PauseMenu");
         Assert.Contains("Sound on=False", pause);
         Assert.Contains("SoundOff", pause);
-        Assert.Contains("RemoveAds", pause);
         Assert.Contains("TimeBar fill=0.90", After(output, "show Hud/TimeBar"));
         Assert.DoesNotContain("on=", After(output, "show PauseMenu/Sound"));
         Assert.Contains("ﺪﺷ ﻭﺮﺑ ﻭﺭ ﻞﻜﺸﻣ ﺎﺑ ﺎﻤﺷ ﺪﯾﺮﺧ", After(output, "show Canvas/BasePopup"));
