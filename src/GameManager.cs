@@ -308,7 +308,6 @@ public class GameManager : MonoBehaviour
 
 		CurrBasketBall.ChangeDir(currDir);
 		bool coin = UnityEngine.Random.Range(0, 100) <= GameDesign.Instance.CoinChancePercent;
-		coin = true;
 		CurrHoop.Spawned(currDir, coin);
 		CameraShake.Instance.Shake(currCombo >= 5 ? .25f : .15f, .15f);
 	}

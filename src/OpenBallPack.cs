@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public class OpenBallPack : MonoBehaviour
@@ -6,14 +7,11 @@ public class OpenBallPack : MonoBehaviour
     public Transform StartLoc;
     public GameObject OpenBallPrefab;
     // Use this for initialization
-    public OpenBallPack()
+    void Start()
     {
-        // Runs in a MonoBehaviour constructor, so PlayerProfile is touched whenever Unity
-        // constructs the object, including outside play.
         var lockedballs = PlayerProfile.Instance.AllUnOpenedBalls();
-        // The comparer returns only 0 to 9, never a negative value, so it breaks the comparison
-        // contract. The order is unpredictable rather than evenly shuffled.
-        lockedballs.Sort((int x1, int x2) => UnityEngine.Random.Range(0, 10));
+        // Each ball draws one random key, so the order is an even shuffle.
+        lockedballs = lockedballs.OrderBy(x => UnityEngine.Random.Range(0f, 1f)).ToList();
         // Unlocks up to four balls, fewer when fewer are locked; indices are taken from 3 down to
         // 0.
         if (lockedballs.Count >= 4)

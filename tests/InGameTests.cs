@@ -171,6 +171,32 @@ public class InGameTests
     }
 
     [Fact]
+    public void Coins_SomeHoopsCarryOneByTheDesignedChance_EachHitAddsGold_PaidOnceAtGameOver()
+    {
+        var game = StartRound();
+        int withCoin = 0, without = 0;
+        for (int i = 0; i < 60 && (withCoin == 0 || without == 0); i++)
+        {
+            if (At("Coin(Clone)") == null)
+            {
+                without++;
+            }
+            else
+            {
+                withCoin++;
+                Do("hit Coin(Clone)");
+                Assert.Equal((withCoin * (PlayerProfile.Instance.SpecialBall() ? 2 : 1)).ToString(), game.GoldAmount.text);
+            }
+            Basket(i % 2 == 0 ? "HoopRight" : "HoopLeft");
+            Do("frames 70");
+        }
+        Assert.True(withCoin > 0 && without > 0);
+        int gold = PlayerProfile.Instance.Gold;
+        Do("click GameManager GameOver; click GameManager GameOver; frames 2");
+        Assert.Equal(gold + int.Parse(game.GoldAmount.text), PlayerProfile.Instance.Gold);
+    }
+
+    [Fact]
     public void SlowMotion_EndsTheRound_UnlessABasketIsScoredInIt()
     {
         var game = StartRound();

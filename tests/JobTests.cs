@@ -61,16 +61,15 @@ public class JobTests
     }
 
     [Fact]
-    public void ScoreRound_TutorialBasketsCombosCoinAndGameOver()
+    public void ScoreRound_TutorialBasketsCombosAndGameOver()
     {
         string output = Run(ToMenu + "click MainMenu ToPlay; frames 2; show Hud; click GameManager StartGame; frames 70; tap; " + RightBasket +
-            "hit Coin(Clone); frames 80; tap; " + LeftBasket + "frames 1; show Hud; frames 1000");
+            "frames 80; tap; " + LeftBasket + "frames 1; show Hud; frames 1000");
         Assert.Contains("Tutorial", After(output, "show Hud", true));
         Assert.Contains("sound: tap", output);
         string hud = After(output, "show Hud");
         Assert.Contains("Score text=\"3\"", hud);
         Assert.Contains("Amount text=\"2\"", hud);
-        Assert.Contains("Gold text=\"1\"", hud);
         Assert.Contains("GameOver", After(output, "frames 1000"));
     }
 
@@ -106,15 +105,14 @@ public class JobTests
     }
 
     [Fact]
-    public void EndScreen_PaysGoldOnceSubmitsTheBestAndRestarts()
+    public void EndScreen_SubmitsTheBestAndRestarts()
     {
         string folder = NewFolder();
         string output = Run(ToMenu + "click RegisterPopup SetActive true; type RegisterPopup/Name Sara; click RegisterPopup Register; " + FirstRound +
-            RightBasket + "hit Coin(Clone); click GameManager GameOver; click GameManager GameOver; frames 2; show EndGameScreen; " +
+            RightBasket + "click GameManager GameOver; click GameManager GameOver; frames 2; show EndGameScreen; " +
             "click EndGameScreen Restart; frames 2; show Hud", folder);
         Assert.Contains("FreeGift", After(output, "show EndGameScreen"));
         Assert.Contains("200 OK", output);
-        Assert.Equal(101, (int)Profile(folder)["Gold"]);
         Assert.True((bool)Profile(folder)["LastScoreSubmited"]);
         Assert.Contains("Score text=\"0\"", After(output, "show Hud"));
     }

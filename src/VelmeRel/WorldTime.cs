@@ -72,17 +72,28 @@ public class WorldTime : MonoBehaviour
         }
 
         var html = www.text;
-        var year = html.Substring(html.IndexOf("formatted") + 12, 4);
-        var month = html.Substring(html.IndexOf("formatted") + 17, 2);
-        var day = html.Substring(html.IndexOf("formatted") + 20, 2);
-        Debug.Log(year + month + day);
-        lastTime = new DateTime(Convert.ToInt32(year), Convert.ToInt32(month), Convert.ToInt32(day));
+        try
+        {
+            var year = html.Substring(html.IndexOf("formatted") + 12, 4);
+            var month = html.Substring(html.IndexOf("formatted") + 17, 2);
+            var day = html.Substring(html.IndexOf("formatted") + 20, 2);
+            Debug.Log(year + month + day);
+            lastTime = new DateTime(Convert.ToInt32(year), Convert.ToInt32(month), Convert.ToInt32(day));
+        }
+        catch (Exception)
+        {
+            // An answer with no readable date, such as an error or quota message, is reported.
+            if (onError != null)
+                onError(html);
+            yield break;
+        }
         lastFetchedTime = lastTime;
         localFetchingTime = DateTime.Now;
 
         if (Debug.isDebugBuild)
         {
             TimeSpan timeOffset = new TimeSpan(1, 00, 00, 00);
+            lastFetchedTime = lastTime + timeOffset;
 
             if (onDone != null)
                 onDone(lastTime + timeOffset);
