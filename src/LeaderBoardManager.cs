@@ -48,9 +48,8 @@ public class LeaderBoardManager : MonoBehaviour
 
     public void LoadPlayerTimeRank()
     {
-        // Despite its name, this queries the timed leaderboard.
-        TopPlayersTimeLeaderBoard scoreLeaderBoard = new TopPlayersTimeLeaderBoard();
-        scoreLeaderBoard.GetPlayerRankInBackground(rankResponse =>
+        TopPlayersTimeLeaderBoard timeLeaderBoard = new TopPlayersTimeLeaderBoard();
+        timeLeaderBoard.GetPlayerRankInBackground(rankResponse =>
         {
             if (rankResponse.Successful)
             {
@@ -89,8 +88,8 @@ public class LeaderBoardManager : MonoBehaviour
 
     public void LoadTopTenPlayersTimeRank()
     {
-        TopPlayersTimeLeaderBoard scoreLeaderBoard = new TopPlayersTimeLeaderBoard();
-        scoreLeaderBoard.GetTopPlayersInBackground(10, leaderboardResponse =>
+        TopPlayersTimeLeaderBoard timeLeaderBoard = new TopPlayersTimeLeaderBoard();
+        timeLeaderBoard.GetTopPlayersInBackground(10, leaderboardResponse =>
         {
             if (leaderboardResponse.Successful)
             {

@@ -24,11 +24,10 @@ public class PauseMenu : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        // HasAdds false means ads were removed, so this holds true when ads are removed.
-        var adShown = !PlayerProfile.Instance.HasAdds();
-        Debug.Log("ads removed=" + adShown);
-        removeAdButton.SetActive(!adShown);
-        adsRemovedText.SetActive(adShown);
+        var adsRemoved = !PlayerProfile.Instance.HasAdds();
+        Debug.Log("ads removed=" + adsRemoved);
+        removeAdButton.SetActive(!adsRemoved);
+        adsRemovedText.SetActive(adsRemoved);
     }
 
     public void Close()

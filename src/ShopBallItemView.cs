@@ -11,22 +11,22 @@ public class ShopBallItemView : MonoBehaviour {
     public GameObject ActiveBackImage;
     public Image LockImage;
 
-    public void Init(int backNum)
+    public void Init(int ballNum)
     {
-        Name.text = GameDesign.Instance.BallDesigns[backNum].Name;
-        BallNumber = backNum;
+        Name.text = GameDesign.Instance.BallDesigns[ballNum].Name;
+        BallNumber = ballNum;
 
         UnSelected();
-        Image.sprite = MyAssetManager.Instance.Balls[backNum];
+        Image.sprite = MyAssetManager.Instance.Balls[ballNum];
 
-        if (PlayerProfile.Instance.Balls[backNum])
+        if (PlayerProfile.Instance.Balls[ballNum])
         {
             LockImage.gameObject.SetActive(false);
             CoinNumberToOpen.gameObject.SetActive(true);
             CoinNumberToOpen.text = "انتخاب";
 
             UnSelected();
-            if (PlayerProfile.Instance.ActiveBall == backNum)
+            if (PlayerProfile.Instance.ActiveBall == ballNum)
             {
                 Selected();
             }
@@ -35,7 +35,7 @@ public class ShopBallItemView : MonoBehaviour {
         {
             LockImage.gameObject.SetActive(true);
             CoinNumberToOpen.gameObject.SetActive(true);
-            CoinNumberToOpen.text = GameDesign.Instance.BallDesigns[backNum].GoldCost.ToString();
+            CoinNumberToOpen.text = GameDesign.Instance.BallDesigns[ballNum].GoldCost.ToString();
         }
 
     }
