@@ -95,7 +95,7 @@ public class Hoop : MonoBehaviour
 
 		if (dir == EDir.Right)
 		{
-			while (transform.position.x > end)
+			while (transform.position.x > target)
 			{
 				pos.x -= speed * Time.deltaTime;
 				transform.position = pos;
@@ -104,14 +104,14 @@ public class Hoop : MonoBehaviour
 		}
 		else if (dir == EDir.Left)
 		{
-			while (transform.position.x < -end)
+			while (transform.position.x < target)
 			{
 				pos.x += speed * Time.deltaTime;
 				transform.position = pos;
 				yield return new WaitForEndOfFrame();
 			}
 		}
-		transform.position = new Vector2(dir == EDir.Right ? end : -end, transform.position.y);
+		transform.position = new Vector2(target, transform.position.y);
 		for (int i = 0; i < AllCollider2Ds.Length; i++)
 		{
 			AllCollider2Ds[i].enabled = true;
@@ -138,7 +138,7 @@ public class Hoop : MonoBehaviour
 
 		if (dir == EDir.Right)
 		{
-			while (transform.position.x < 5.2)
+			while (transform.position.x < target)
 			{
 				pos.x += speed * Time.deltaTime;
 				transform.position = pos;
@@ -147,7 +147,7 @@ public class Hoop : MonoBehaviour
 		}
 		else if (dir == EDir.Left)
 		{
-			while (transform.position.x > -5.2)
+			while (transform.position.x > target)
 			{
 				pos.x -= speed * Time.deltaTime;
 				transform.position = pos;

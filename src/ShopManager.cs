@@ -68,11 +68,8 @@ public class ShopManager : MonoBehaviour {
 
     public void FixResolution(GridLayoutGroup gridLayout)
     {
-        int screenWidth = 0;
-        int screenHeight = 0;
-
-        screenWidth = Screen.currentResolution.width;
-        screenHeight = Screen.currentResolution.height;
+        int screenWidth = Screen.currentResolution.width;
+        int screenHeight = Screen.currentResolution.height;
 
         gridLayout.cellSize = new Vector2(DefaultCellSize.x * (screenWidth / RefrenceResolution.x), DefaultCellSize.y * (screenHeight / RefrenceResolution.y));
     }
@@ -245,7 +242,7 @@ public class ShopManager : MonoBehaviour {
         {
             if (PlayerProfile.Instance.Gold >= GameDesign.Instance.BallDesigns[ballNum].GoldCost)
             {
-                bool resultUnlock = PlayerProfile.Instance.BuyBall(ballNum, false);
+                PlayerProfile.Instance.BuyBall(ballNum, false);
 
                 int counter = 0;
 

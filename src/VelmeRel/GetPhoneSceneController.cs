@@ -73,11 +73,11 @@ public class GetPhoneSceneController : MonoBehaviour
         {
             message = string.Format(tooLong, str.Length - 11);
         }
-        else if (inputfield.text.Length < 11)
+        else if (str.Length < 11)
         {
             message = string.Format(tooShort, 11 - str.Length);
         }
-        else if (inputfield.text.StartsWith("09") == false)
+        else if (str.StartsWith("09") == false)
         {
             message = wrongFormat;
         }
